@@ -257,11 +257,25 @@ public class CameraController : MonoBehaviour {
 	
 	public IEnumerator PlayCutScene(string animationClipName)
 	{
-		return null;
+		return CutSceneRoutine(animationClipName, false);
 	}
 	
 	public IEnumerator PlayCutSceneHard(string animationClipName)
 	{
-		return null;
+		return CutSceneRoutine(animationClipName, true);
+	}
+	
+	IEnumerator CutSceneRoutine(string animationClipName, bool hard)
+	{
+		CameraState previousState = cameraState;
+		SetCameraState(CameraState.InAnimation);
+		if(hard) animation.Play(animationClipName);
+		else animation.CrossFade(animationClipName);
+		while(animation.IsPlaying(animationClipName))
+		{
+			yield return null;
+		}
+		AnimationsOver();
+		SetCameraState(previousState);
 	}
 }

@@ -29,7 +29,7 @@ public class ForceSailDownThenPrompt : MonoBehaviour {
 			yield return null;
 		}
 		HelpPopups.popupSingleton.RemovePersistentInstructions();
-		while (CameraController.cameraControllerSingleton.GetCameraState() != CameraController.CameraState.Sailing) {
+		while (CameraController.cameraControllerSingleton.GetCameraState() != CameraController.CameraState.BoatFollow) {
 			yield return null;
 		}
 		if (!PlayerController.playerControllerSingleton.sailUp) {

@@ -23,6 +23,7 @@ public class MainMenu : MonoBehaviour
 		
 		if (GUI.Button(new Rect((Screen.width * 3) / 10, (Screen.height * 9) / 20, (Screen.width * 2) / 5, (Screen.height * 1) / 20), "Play"))
 		{
+			Application.LoadLevel(playName);
 		}
 		
 		if (GUI.Button(new Rect((Screen.width * 3) / 10, (Screen.height * 21) / 40, (Screen.width * 2) / 5, (Screen.height * 1) / 20), "Credits"))

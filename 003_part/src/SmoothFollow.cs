@@ -63,7 +63,7 @@ public class SmoothFollow : MonoBehaviour
 	
 	void Update()
 	{
-		if( canControl && CameraController.cameraControllerSingleton.CurrentCameraState == CameraController.CameraState.Orbit &&  Time.timeScale > 0.01f && ! EnterOasis.enterOasisVisible )
+		if( canControl && CameraController.cameraControllerSingleton.CurrentCameraState == CameraController.CameraState.BoatFollow &&  Time.timeScale > 0.01f && ! EnterOasis.enterOasisVisible )
 		{
 			rotationOffset += InputManager.GetAxisRaw( Axis.RightHorizontal ) * 5.0f * (PauseMenu.CameraSensitivity);
 			rotationOffset = Mathf.Repeat(rotationOffset, 360f);
