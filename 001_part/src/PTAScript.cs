@@ -79,7 +79,7 @@ public class PTAScript : MonoBehaviour
 				if(CurrentVectorPosition<MaximumNumberOfPoints-1)
 					CurrentVectorPosition+=1;
 				else
-			CanRender = false;
+			{ CurrentVectorPosition+=1; CanRender = false; }
 			}
 		}
 	}
