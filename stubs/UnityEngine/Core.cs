@@ -28,6 +28,16 @@ namespace UnityEngine
 			return copy;
 		}
 
+		public static Object[] FindObjectsOfType(Type type)
+		{
+			List<Object> found = new List<Object>();
+			foreach (GameObject go in Host.objects)
+				if (go.active && !go.destroyed)
+					if (type == typeof(GameObject)) found.Add(go);
+					else found.AddRange(go.components.FindAll(c => !c.destroyed && type.IsInstanceOfType(c)));
+			return found.ToArray();
+		}
+
 		internal Object ShallowCopy() { return (Object)MemberwiseClone(); }
 
 		public static implicit operator bool(Object obj) { return !IsNull(obj); }
