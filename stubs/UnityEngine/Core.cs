@@ -222,11 +222,6 @@ namespace UnityEngine
 			c.Step();
 			return c;
 		}
-
-		public void StopAllCoroutines()
-		{
-			foreach (Coroutine c in Host.coroutines) if (c.owner == this) c.done = true;
-		}
 	}
 
 	public sealed class Coroutine
@@ -307,9 +302,6 @@ namespace UnityEngine
 			parentTransform = value;
 			if (value != null) value.children.Add(this);
 		}
-
-		public int childCount { get { return children.Count; } }
-		public Transform GetChild(int index) { return children[index]; }
 
 		public Transform Find(string path)
 		{

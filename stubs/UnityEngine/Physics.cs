@@ -58,7 +58,6 @@ namespace UnityEngine
 	public class Collider : Component
 	{
 		public bool enabled { get; set; } = true;
-		public bool isTrigger { get; set; }
 	}
 
 	// Flat: the height below any point is 0 (relative to the terrain, as the engine's SampleHeight).

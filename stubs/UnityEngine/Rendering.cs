@@ -78,13 +78,6 @@ namespace UnityEngine
 		public override int height { get { return m_Height; } }
 		Color[] Pixels { get { return m_Pixels ?? (m_Pixels = new Color[m_Width * m_Height]); } }
 
-		public Color GetPixel(int x, int y)
-		{
-			if (m_Width == 0 || m_Height == 0) return default(Color);
-			x = Math.Max(0, Math.Min(x, m_Width - 1)); y = Math.Max(0, Math.Min(y, m_Height - 1));
-			return Pixels[y * m_Width + x];
-		}
-
 		public void SetPixel(int x, int y, Color color)
 		{
 			if (x >= 0 && y >= 0 && x < m_Width && y < m_Height) Pixels[y * m_Width + x] = color;
@@ -193,7 +186,6 @@ namespace UnityEngine
 		public static Camera main { get { return Host.All<Camera>().FirstOrDefault(c => c.enabled && c.tag == "MainCamera"); } }
 
 		public float nearClipPlane { get; set; } = 0.3f;
-		public float farClipPlane { get; set; } = 1000f;
 		public float fieldOfView { get; set; } = 60f;
 		public float aspect { get { return m_Aspect ?? Screen.width / (float)Screen.height; } set { m_Aspect = value; } }
 
