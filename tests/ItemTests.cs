@@ -201,7 +201,9 @@ public class ItemTests : EngineTest
 		var j = Journal();
 		var boat = Make<JournalBoatController>();
 		boat.journalPageManager = j;
+		Assert.False(j.pagesToDisable[0].active);
 		boat.Active = true;
+		Assert.True(j.pagesToDisable[0].active);
 		Assert.Same(pages[0], j.jRStatic.material.mainTexture);
 		Assert.Equal(new[] { end, end, end, pages[0] }, Shown(j));
 		System.Action<float> flick = x => { Host.SetAxis("LeftHorizontal_OSX", x); F(); Host.SetAxis("LeftHorizontal_OSX", 0); F(); };
