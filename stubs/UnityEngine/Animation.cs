@@ -5,7 +5,7 @@ using System.Linq;
 
 namespace UnityEngine
 {
-	public enum WrapMode { Default = 0, Once = 1, Loop = 2, PingPong = 4, ClampForever = 8 }
+	public enum WrapMode { Default = 0, Once = 1, Loop = 2, ClampForever = 8 }
 
 	public struct Keyframe
 	{
@@ -26,14 +26,6 @@ namespace UnityEngine
 		Keyframe[] m_Keys;
 
 		public AnimationCurve(params Keyframe[] keys) { m_Keys = keys == null ? new Keyframe[0] : (Keyframe[])keys.Clone(); }
-
-		public Keyframe[] keys
-		{
-			get { return (Keyframe[])m_Keys.Clone(); }
-			set { m_Keys = value == null ? new Keyframe[0] : (Keyframe[])value.Clone(); }
-		}
-
-		public int length { get { return m_Keys.Length; } }
 
 		// Keys are taken as sorted; the run stops at the first key whose time does not increase
 		// (arrays filled only partly end in default keys at time 0).
@@ -107,7 +99,6 @@ namespace UnityEngine
 
 	public class AnimationState
 	{
-		internal Animation owner;
 		float m_Speed = 1f;
 
 		public string name { get; set; }
@@ -143,9 +134,6 @@ namespace UnityEngine
 				switch (Effective)
 				{
 					case WrapMode.Loop: return time - (float)Math.Floor(time / l) * l;
-					case WrapMode.PingPong:
-						float p = time - (float)Math.Floor(time / (2f * l)) * 2f * l;
-						return p > l ? 2f * l - p : p;
 					default: return Math.Max(0f, Math.Min(time, l));
 				}
 			}
@@ -154,24 +142,14 @@ namespace UnityEngine
 
 	public class Animation : Behaviour
 	{
-		class Owned { public Animation owner; public List<AnimationState> states = new List<AnimationState>(); }
-		Owned m_States = new Owned();
+		List<AnimationState> states = new List<AnimationState>();
 		WrapMode m_WrapMode = WrapMode.Default;
 
-		// A copy made by Instantiate gets its own states on first use.
-		List<AnimationState> states
+		// A copy made by Instantiate gets its own states.
+		internal override void Cloned()
 		{
-			get
-			{
-				if (ReferenceEquals(m_States.owner, this)) return m_States.states;
-				Owned o = new Owned { owner = this };
-				if ((object)m_States.owner != null)
-					o.states = m_States.states.Select(s => new AnimationState { owner = this, name = s.name, clip = s.clip, enabled = s.enabled, time = s.time,
-						layer = s.layer, wrapMode = s.wrapMode, speed = s.speed }).ToList();
-				else o.states = m_States.states;
-				m_States = o;
-				return o.states;
-			}
+			states = states.Select(s => new AnimationState { name = s.name, clip = s.clip, enabled = s.enabled, time = s.time,
+				layer = s.layer, wrapMode = s.wrapMode, speed = s.speed }).ToList();
 		}
 
 		public AnimationClip clip { get; set; }
@@ -197,7 +175,7 @@ namespace UnityEngine
 			if (clip == null) return;
 			foreach (AnimationState s in states)
 				if (s.name == newName) { s.clip = clip; return; }
-			states.Add(new AnimationState { owner = this, name = newName, clip = clip, wrapMode = m_WrapMode });
+			states.Add(new AnimationState { name = newName, clip = clip, wrapMode = m_WrapMode });
 		}
 
 		public bool isPlaying { get { return states.Any(s => s.enabled); } }

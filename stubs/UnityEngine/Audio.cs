@@ -23,10 +23,9 @@ namespace UnityEngine
 
 		public AudioClip clip { get; set; }
 		public float volume { get; set; } = 1f;
-		public bool loop { get; set; }
 
 		float Elapsed { get { return m_Time + (Time.time - m_StartedAt); } }
-		bool MainPlaying { get { return m_Playing && clip != null && (loop || Elapsed < clip.length); } }
+		bool MainPlaying { get { return m_Playing && clip != null && Elapsed < clip.length; } }
 
 		// The playback position in seconds; setting it while playing seeks.
 		public float time
@@ -34,8 +33,7 @@ namespace UnityEngine
 			get
 			{
 				if (!MainPlaying) return m_Playing ? 0f : m_Time;
-				float l = clip.length;
-				return loop && l > 0f ? Elapsed % l : Elapsed;
+				return Elapsed;
 			}
 			set { if (!MainPlaying) m_Playing = false; m_Time = value; m_StartedAt = Time.time; }
 		}

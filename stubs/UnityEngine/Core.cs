@@ -191,6 +191,8 @@ namespace UnityEngine
 		public T[] GetComponentsInChildren<T>() where T : Component { return go.GetComponentsInChildren<T>(); }
 		public void SendMessage(string methodName) { go.SendMessage(methodName, null); }
 		public void SendMessage(string methodName, object value) { go.SendMessage(methodName, value); }
+
+		internal virtual void Cloned() {}
 	}
 
 	public class Behaviour : Component

@@ -16,21 +16,12 @@ namespace UnityEngine
 
 		public GUIStyle() { }
 
-		// As the engine: a string names a style of the current skin.
-		public static implicit operator GUIStyle(string str) { return GUI.skin.GetStyle(str); }
+		// As the engine: a string names a style of the skin (the stand-in's skins hold none, so a plain style of that name).
+		public static implicit operator GUIStyle(string str) { return new GUIStyle { name = str }; }
 	}
 
 	public class GUISkin : ScriptableObject
 	{
-		public GUIStyle[] customStyles = new GUIStyle[0];
-
-		// A name the skin lacks gets a plain style of that name.
-		public GUIStyle GetStyle(string styleName)
-		{
-			foreach (GUIStyle s in customStyles ?? new GUIStyle[0])
-				if (s != null && string.Equals(s.name, styleName, System.StringComparison.OrdinalIgnoreCase)) return s;
-			return new GUIStyle { name = styleName };
-		}
 	}
 
 	// One recorded GUI call; rect is on screen, after the group offsets.
@@ -41,7 +32,6 @@ namespace UnityEngine
 		public string text;
 		public Texture texture;
 		public GUIStyle style;
-		public Color color;
 	}
 
 	public static class GUI
@@ -50,16 +40,11 @@ namespace UnityEngine
 		static readonly Stack<Vector2> groups = new Stack<Vector2>();
 		static Vector2 offset;
 		static Vector2? queuedClick, click;
-		static GUISkin m_Skin, defaultSkin;
 
 		public static Color color { get; set; } = new Color(1f, 1f, 1f, 1f);
 		public static int depth { get; set; }
 
-		public static GUISkin skin
-		{
-			get { return m_Skin ?? (m_Skin = defaultSkin ?? (defaultSkin = new GUISkin { name = "GameSkin" })); }
-			set { m_Skin = value; }
-		}
+		public static GUISkin skin { get; set; }
 
 		internal static void QueueClick(Vector2 point) { queuedClick = point; }
 
@@ -80,13 +65,13 @@ namespace UnityEngine
 		{
 			BeginPass();
 			click = null;
-			m_Skin = null;
+			skin = null;
 		}
 
 		static Rect Record(string kind, Rect position, string text, Texture texture, GUIStyle style)
 		{
 			Rect r = new Rect(position.x + offset.x, position.y + offset.y, position.width, position.height);
-			drawn.Add(new GUIDraw { kind = kind, rect = r, text = text, texture = texture, style = style, color = color });
+			drawn.Add(new GUIDraw { kind = kind, rect = r, text = text, texture = texture, style = style });
 			return r;
 		}
 

@@ -128,9 +128,7 @@ namespace UnityEngine
 			object[] args = method.GetParameters().Length == 0 ? null : new object[] { value };
 			try
 			{
-				object result = method.Invoke(target, args);
-				if (result is System.Collections.IEnumerator && target is MonoBehaviour)
-					((MonoBehaviour)target).StartCoroutine((System.Collections.IEnumerator)result);
+				method.Invoke(target, args);
 			}
 			catch (TargetInvocationException e)
 			{
@@ -212,6 +210,7 @@ namespace UnityEngine
 				if (c is Transform || c.destroyed) continue;
 				Component clone = (Component)c.ShallowCopy();
 				clone.go = copy;
+				clone.Cloned();
 				if (clone is MonoBehaviour) ((MonoBehaviour)clone).started = false;
 				copy.components.Add(clone);
 				map[c] = clone;

@@ -8,32 +8,15 @@ using System.Text;
 
 namespace UnityEngine
 {
-	// One material of its own per renderer (a copy made by Instantiate copies them on first use); material is materials[0].
+	// One material of its own per renderer (a copy made by Instantiate gets copies); material is materials[0].
 	public class Renderer : Component
 	{
-		class Owned { public Renderer owner; public Material[] materials; }
-		Owned m_Materials = new Owned();
+		Material[] m_Materials = { new Material() };
 
-		Material[] Own()
-		{
-			if (!ReferenceEquals(m_Materials.owner, this))
-			{
-				Material[] mats = m_Materials.materials;
-				if ((object)m_Materials.owner != null && mats != null) mats = mats.Select(m => (object)m == null ? null : new Material(m)).ToArray();
-				m_Materials = new Owned { owner = this, materials = mats };
-			}
-			if (m_Materials.materials == null || m_Materials.materials.Length == 0) m_Materials.materials = new Material[1];
-			if ((object)m_Materials.materials[0] == null) m_Materials.materials[0] = new Material();
-			return m_Materials.materials;
-		}
+		public Material material { get { return m_Materials[0]; } set { m_Materials[0] = value; } }
+		public Material[] materials { get { return (Material[])m_Materials.Clone(); } set { m_Materials = (Material[])value.Clone(); } }
 
-		public Material material { get { return Own()[0]; } set { Own()[0] = value; } }
-
-		public Material[] materials
-		{
-			get { return (Material[])Own().Clone(); }
-			set { Own(); m_Materials.materials = value == null ? null : (Material[])value.Clone(); }
-		}
+		internal override void Cloned() { m_Materials = m_Materials.Select(m => new Material(m)).ToArray(); }
 	}
 
 	public class MeshRenderer : Renderer { }
@@ -78,11 +61,6 @@ namespace UnityEngine
 		public override int height { get { return m_Height; } }
 		Color[] Pixels { get { return m_Pixels ?? (m_Pixels = new Color[m_Width * m_Height]); } }
 
-		public void SetPixel(int x, int y, Color color)
-		{
-			if (x >= 0 && y >= 0 && x < m_Width && y < m_Height) Pixels[y * m_Width + x] = color;
-		}
-
 		public void ReadPixels(Rect source, int destX, int destY)
 		{
 			RenderTexture rt = RenderTexture.active;
@@ -92,7 +70,8 @@ namespace UnityEngine
 				for (int i = 0; i < w; i++)
 				{
 					int x = sx + i, y = sy + j;
-					if (x >= 0 && y >= 0 && x < rt.width && y < rt.height) SetPixel(destX + i, destY + j, rt.pixels[y * rt.width + x]);
+					int dx = destX + i, dy = destY + j;
+					if (x >= 0 && y >= 0 && x < rt.width && y < rt.height && dx < m_Width && dy < m_Height) Pixels[dy * m_Width + dx] = rt.pixels[y * rt.width + x];
 				}
 		}
 
@@ -143,22 +122,13 @@ namespace UnityEngine
 			s.Write(tail, 0, 4);
 		}
 
-		static uint[] crcTable;
-
 		static uint Crc(uint crc, byte[] b, int at, int count)
 		{
-			if (crcTable == null)
+			for (int i = at; i < at + count; i++)
 			{
-				uint[] t = new uint[256];
-				for (uint n = 0; n < 256; n++)
-				{
-					uint c = n;
-					for (int i = 0; i < 8; i++) c = (c & 1) != 0 ? 0xEDB88320u ^ (c >> 1) : c >> 1;
-					t[n] = c;
-				}
-				crcTable = t;
+				crc ^= b[i];
+				for (int k = 0; k < 8; k++) crc = (crc & 1) != 0 ? 0xEDB88320u ^ (crc >> 1) : crc >> 1;
 			}
-			for (int i = at; i < at + count; i++) crc = crcTable[(crc ^ b[i]) & 0xFF] ^ (crc >> 8);
 			return crc;
 		}
 	}
@@ -180,20 +150,12 @@ namespace UnityEngine
 
 	public class Camera : Behaviour
 	{
-		float[] m_LayerCullDistances = new float[32];
-		float? m_Aspect;
-
 		public static Camera main { get { return Host.All<Camera>().FirstOrDefault(c => c.enabled && c.tag == "MainCamera"); } }
 
 		public float nearClipPlane { get; set; } = 0.3f;
 		public float fieldOfView { get; set; } = 60f;
-		public float aspect { get { return m_Aspect ?? Screen.width / (float)Screen.height; } set { m_Aspect = value; } }
-
-		public float[] layerCullDistances
-		{
-			get { return (float[])m_LayerCullDistances.Clone(); }
-			set { m_LayerCullDistances = new float[32]; if (value != null) Array.Copy(value, m_LayerCullDistances, Math.Min(32, value.Length)); }
-		}
+		public float aspect { get { return Screen.width / (float)Screen.height; } }
+		public float[] layerCullDistances = new float[32];
 
 		// x, y in viewport units (0..1 from the bottom left), z the distance in front of the camera.
 		public Vector3 ViewportToWorldPoint(Vector3 position)

@@ -49,13 +49,11 @@ namespace UnityEngine
 
 		static Object LoadFile(string file, Type type)
 		{
-			type = type ?? typeof(Object);
-			string ext = Path.GetExtension(file).ToLowerInvariant();
-			Type made = ext == ".wav" ? typeof(AudioClip) : ext == ".png" ? typeof(Texture2D)
-				: ext == ".asset" && typeof(ScriptableObject).IsAssignableFrom(type) && !type.IsAbstract && type != typeof(ScriptableObject) ? type : null;
+			string ext = Path.GetExtension(file);
+			Type made = ext == ".wav" ? typeof(AudioClip) : ext == ".png" ? typeof(Texture2D) : ext == ".asset" ? type : null;
 			if (made == null || !type.IsAssignableFrom(made)) return null;
 			Object o;
-			if (cache.TryGetValue(file, out o) && o != null && type.IsInstanceOfType(o)) return o;
+			if (cache.TryGetValue(file, out o)) return o;
 			o = made == typeof(AudioClip) ? ReadWav(file) : made == typeof(Texture2D) ? (Object)ReadPng(file) : ReadAsset(file, type);
 			o.name = Path.GetFileNameWithoutExtension(file);
 			cache[file] = o;
@@ -103,25 +101,16 @@ namespace UnityEngine
 				if (f == null) continue;
 				string v = line.Substring(c + 1).Trim();
 				Type ft = f.FieldType;
-				if (ft == typeof(float)) f.SetValue(o, float.Parse(v, CultureInfo.InvariantCulture));
-				else if (ft == typeof(int)) f.SetValue(o, int.Parse(v, CultureInfo.InvariantCulture));
-				else if (ft == typeof(bool)) f.SetValue(o, v == "1" || v.Equals("true", StringComparison.OrdinalIgnoreCase));
-				else if (ft == typeof(string)) f.SetValue(o, v.Length >= 2 && v[0] == '"' && v[v.Length - 1] == '"' ? v.Substring(1, v.Length - 2) : v);
-				else if (ft.IsArray && ft.GetElementType().IsAssignableFrom(typeof(Texture2D)))
-				{
-					Texture2D[] t = v.Split(',').Select(n => n.Trim()).Where(n => n.Length > 0)
-						.Select(n => Path.Combine(dir, n.EndsWith(".png", StringComparison.OrdinalIgnoreCase) ? n : n + ".png"))
-						.Select(p => File.Exists(p) ? (Texture2D)LoadFile(p, typeof(Texture2D)) : null).ToArray();
-					Array a = Array.CreateInstance(ft.GetElementType(), t.Length);
-					Array.Copy(t, a, t.Length);
-					f.SetValue(o, a);
-				}
+				if (ft == typeof(Texture2D[]))
+					f.SetValue(o, v.Split(',').Select(n => (Texture2D)LoadFile(Path.Combine(dir, n.Trim()), typeof(Texture2D))).ToArray());
+				else f.SetValue(o, Convert.ChangeType(v, ft, CultureInfo.InvariantCulture));
 			}
 			return o;
 		}
 	}
 
-	// Kept in memory; read lazily from and written by Save() to PlayerPrefs.txt under persistentDataPath.
+	// Kept in memory; read lazily from and written by Save() to PlayerPrefs.txt under persistentDataPath,
+	// one `key<TAB>int|float<TAB>value` a line.
 	public static class PlayerPrefs
 	{
 		static Dictionary<string, object> prefs;
@@ -139,10 +128,8 @@ namespace UnityEngine
 					{
 						string[] p = line.Split('\t');
 						if (p.Length != 3) continue;
-						string key = Unescape(p[0]), v = Unescape(p[2]);
-						if (p[1] == "int") prefs[key] = int.Parse(v, CultureInfo.InvariantCulture);
-						else if (p[1] == "float") prefs[key] = float.Parse(v, CultureInfo.InvariantCulture);
-						else prefs[key] = v;
+						if (p[1] == "int") prefs[p[0]] = int.Parse(p[2], CultureInfo.InvariantCulture);
+						else prefs[p[0]] = float.Parse(p[2], CultureInfo.InvariantCulture);
 					}
 				return prefs;
 			}
@@ -164,13 +151,9 @@ namespace UnityEngine
 		public static int GetInt(string key, int defaultValue) { return Get(key, defaultValue); }
 		public static float GetFloat(string key) { return Get(key, 0f); }
 		public static float GetFloat(string key, float defaultValue) { return Get(key, defaultValue); }
-		public static string GetString(string key) { return Get(key, ""); }
-		public static string GetString(string key, string defaultValue) { return Get(key, defaultValue); }
 		public static void SetInt(string key, int value) { Prefs[key] = value; }
 		public static void SetFloat(string key, float value) { Prefs[key] = value; }
-		public static void SetString(string key, string value) { Prefs[key] = value ?? ""; }
 		public static bool HasKey(string key) { return Prefs.ContainsKey(key); }
-		public static void DeleteKey(string key) { Prefs.Remove(key); }
 		public static void DeleteAll() { Prefs.Clear(); }
 
 		public static void Save()
@@ -178,26 +161,11 @@ namespace UnityEngine
 			StringBuilder sb = new StringBuilder();
 			foreach (KeyValuePair<string, object> kv in Prefs)
 			{
-				string type = kv.Value is int ? "int" : kv.Value is float ? "float" : "string";
-				string v = kv.Value is float ? ((float)kv.Value).ToString("R", CultureInfo.InvariantCulture) : Convert.ToString(kv.Value, CultureInfo.InvariantCulture);
-				sb.Append(Escape(kv.Key)).Append('\t').Append(type).Append('\t').Append(Escape(v)).Append('\n');
+				string type = kv.Value is int ? "int" : "float";
+				sb.Append(kv.Key).Append('\t').Append(type).Append('\t').Append(Convert.ToString(kv.Value, CultureInfo.InvariantCulture)).Append('\n');
 			}
 			Directory.CreateDirectory(Path.GetDirectoryName(FilePath));
 			File.WriteAllText(FilePath, sb.ToString());
-		}
-
-		static string Escape(string s) { return s.Replace("\\", "\\\\").Replace("\t", "\\t").Replace("\n", "\\n").Replace("\r", "\\r"); }
-
-		static string Unescape(string s)
-		{
-			StringBuilder sb = new StringBuilder();
-			for (int i = 0; i < s.Length; i++)
-			{
-				if (s[i] != '\\' || i + 1 == s.Length) { sb.Append(s[i]); continue; }
-				char c = s[++i];
-				sb.Append(c == 't' ? '\t' : c == 'n' ? '\n' : c == 'r' ? '\r' : c);
-			}
-			return sb.ToString();
 		}
 	}
 }
