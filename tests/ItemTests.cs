@@ -211,6 +211,13 @@ public class ItemTests : EngineTest
 		Assert.Equal(new[] { end, pages[0], pages[1], pages[2] }, Shown(j));
 		flick(-1);
 		Assert.Equal(0, j.pIndex);
+		// the stick stops at both ends: no blank sheets before the first page or past the last
+		flick(-1);
+		Assert.Equal(0, j.pIndex);
+		for (int i = 0; i < 5; i++) flick(1);
+		Assert.Equal(6, j.pIndex);
+		flick(-1);
+		Assert.Equal(4, j.pIndex);
 		boat.Active = false;
 		Assert.False(j.journalOpened);
 	}

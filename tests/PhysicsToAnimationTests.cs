@@ -36,6 +36,10 @@ public class PhysicsToAnimationTests : EngineTest
 		anim.Sample();
 		// recording starts 0.1 s in, when the child is already at x = 0.1
 		Assert.Equal(0.55f, child.localPosition.x, 3);
+		// the first stretch runs from the first recorded point, not from unused keys at time 0
+		anim["Root"].time = 0.05f;
+		anim.Sample();
+		Assert.InRange(child.localPosition.x, 0.12f, 0.16f);
 	}
 
 	[Fact]

@@ -90,14 +90,14 @@ public class PTAScript : MonoBehaviour
 		AnimationClip TempAnimation = new AnimationClip();
 		TempAnimation.name = CurrentObject.name;
 		
-		Keyframe[] CurveX = new Keyframe[(int)MaximumNumberOfPoints];
-		Keyframe[] CurveY = new Keyframe[(int)MaximumNumberOfPoints];
-		Keyframe[] CurveZ = new Keyframe[(int)MaximumNumberOfPoints];
+		Keyframe[] CurveX = new Keyframe[CurrentVectorPosition];
+		Keyframe[] CurveY = new Keyframe[CurrentVectorPosition];
+		Keyframe[] CurveZ = new Keyframe[CurrentVectorPosition];
 		
-		Keyframe[] QuaternionX = new Keyframe[(int)MaximumNumberOfPoints];
-		Keyframe[] QuaternionY = new Keyframe[(int)MaximumNumberOfPoints];
-		Keyframe[] QuaternionZ = new Keyframe[(int)MaximumNumberOfPoints];
-		Keyframe[] QuaternionW = new Keyframe[(int)MaximumNumberOfPoints];
+		Keyframe[] QuaternionX = new Keyframe[CurrentVectorPosition];
+		Keyframe[] QuaternionY = new Keyframe[CurrentVectorPosition];
+		Keyframe[] QuaternionZ = new Keyframe[CurrentVectorPosition];
+		Keyframe[] QuaternionW = new Keyframe[CurrentVectorPosition];
 
 		
 		for(int CurrentPosition = 0; CurrentPosition < CurrentVectorPosition ; CurrentPosition++)

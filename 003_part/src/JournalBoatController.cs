@@ -32,7 +32,7 @@ public class JournalBoatController : MonoBehaviour {
 			return;
 		}
 		if (InputManager.GetAxis(Axis.LeftHorizontal) > 0.5f) {
-			if (!toggledRight) {
+			if (!toggledRight && journalPageManager.pIndex + 1 < journalPageManager.jPages.Length) {
 				toggledRight = true;
 				journalPageManager.PageRight();
 			}
@@ -40,7 +40,7 @@ public class JournalBoatController : MonoBehaviour {
 			toggledRight = false;
 		}
 		if (InputManager.GetAxis(Axis.LeftHorizontal) < -0.5f) {
-			if (!toggledLeft) {
+			if (!toggledLeft && journalPageManager.pIndex > 0) {
 				toggledLeft = true;
 				journalPageManager.PageLeft();
 			}

@@ -25,26 +25,14 @@ namespace UnityEngine
 	{
 		Keyframe[] m_Keys;
 
-		public AnimationCurve(params Keyframe[] keys) { m_Keys = keys == null ? new Keyframe[0] : (Keyframe[])keys.Clone(); }
+		// As the engine: keys are sorted by time (stable) when given.
+		public AnimationCurve(params Keyframe[] keys) { m_Keys = keys == null ? new Keyframe[0] : keys.OrderBy(k => k.time).ToArray(); }
 
-		// Keys are taken as sorted; the run stops at the first key whose time does not increase
-		// (arrays filled only partly end in default keys at time 0).
-		internal int ValidCount
-		{
-			get
-			{
-				if (m_Keys.Length == 0) return 0;
-				int n = 1;
-				while (n < m_Keys.Length && m_Keys[n].time > m_Keys[n - 1].time) n++;
-				return n;
-			}
-		}
-
-		internal float EndTime { get { int n = ValidCount; return n == 0 ? 0f : m_Keys[n - 1].time; } }
+		internal float EndTime { get { return m_Keys.Length == 0 ? 0f : m_Keys[m_Keys.Length - 1].time; } }
 
 		public float Evaluate(float time)
 		{
-			int n = ValidCount;
+			int n = m_Keys.Length;
 			if (n == 0) return 0f;
 			if (n == 1 || time <= m_Keys[0].time) return m_Keys[0].value;
 			if (time >= m_Keys[n - 1].time) return m_Keys[n - 1].value;
