@@ -97,6 +97,21 @@ public class PauseAndInputTests : EngineTest
 	}
 
 	[Fact]
+	public void PauseMenu_BoatIgnoresSailInputWhilePaused()
+	{
+		PauseMenu p = Pause(1);
+		PlayerController boat = Make<PlayerController>("Boat");
+		Tap(StartPad);
+		Tap(KeyCode.DownArrow);
+		Tap((KeyCode)(330 + (int)Button.A));
+		Assert.Equal("Back", Sel(p));
+		Assert.False(boat.sailUp);
+		InputManager.UseKeyboardInput = true;
+		Tap(KeyCode.UpArrow);
+		Assert.False(boat.sailUp);
+	}
+
+	[Fact]
 	public void J08_InputManager_KeyboardKeysRaiseAndLowerSailOnFootSpace()
 	{
 		InputManager.UseKeyboardInput = true;

@@ -24,6 +24,9 @@ public class PlayerController : MonoBehaviour {
 	}
 	
 	void Update () {
+		if (Time.timeScale <= 0.01f) {
+			return;
+		}
 		if (controllerActive && !halted) {
 			if (InputManager.GetButtonDown(Button.A)) {
 				sailUp = true;
