@@ -10,6 +10,8 @@ public static class Program
 	const float step = 0.02f;
 	static string lastDrawn = "";
 	static int loadsSeen;
+	static bool quitShown;
+	static MainMenuIGF menu;
 
 	public static void Main()
 	{
@@ -40,7 +42,7 @@ public static class Program
 		tailController.tailEmitter = tail.AddComponent<ParticleEmitter>();
 		tailController.groundScroller = scroller;
 
-		MainMenuIGF menu = new GameObject("Menu").AddComponent<MainMenuIGF>();
+		menu = new GameObject("Menu").AddComponent<MainMenuIGF>();
 		menu.titleStyle = new GUIStyle();
 		menu.promptStyle = new GUIStyle();
 		menu.subMenuStyle = new GUIStyle();
@@ -85,7 +87,8 @@ public static class Program
 		Host.Frame(step);
 		List<string> drawn = new List<string>();
 		foreach (GUIDraw d in Host.Drawn)
-			drawn.Add(d.kind == "DrawTexture" ? "[" + d.texture.width + "x" + d.texture.height + " texture]" : d.text);
+			drawn.Add(d.kind == "DrawTexture" ? "[" + d.texture.width + "x" + d.texture.height + " texture]"
+				: (d.style == menu.subMenuSelectedStyle || d.style == menu.selectedSettingsStyle ? "> " : "") + d.text);
 		string text = string.Join(" | ", drawn);
 		if (text != lastDrawn)
 		{
@@ -94,6 +97,10 @@ public static class Program
 		}
 		for (; loadsSeen < Host.Loads.Count; loadsSeen++)
 			Console.WriteLine("        load level: " + Host.Loads[loadsSeen]);
-		if (Host.QuitRequested) Console.WriteLine("        quit");
+		if (Host.QuitRequested && !quitShown)
+		{
+			Console.WriteLine("        quit");
+			quitShown = true;
+		}
 	}
 }
