@@ -28,7 +28,8 @@ public class PTAExtraTool : MonoBehaviour
 	{
 		foreach(Transform Parent in transform)
 		{
-			Parent.gameObject.AddComponent<PTAExtraTool>().ChangeNames=true;
+			if(ChangeBack==false)
+				Parent.gameObject.AddComponent<PTAExtraTool>().ChangeNames=true;
 		
 		if(Parent.gameObject.GetComponent<TrueName>()==null)
 			{Parent.gameObject.AddComponent<TrueName>();}
