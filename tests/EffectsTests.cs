@@ -104,6 +104,9 @@ public class EffectsTests : EngineTest
 		Assert.Equal(2, m.aList.Count);
 		click(1);
 		Assert.Equal(new Vector3(0, 0, 2 * 4.05f), m.pList[1].peRef.localVelocity);
+		// spawned copies carry the template's force and emission settings
+		Assert.Equal(new Vector3(0, 0, 1), m.pList[1].paRef.force);
+		Assert.Equal(5 * 4.05f, m.pList[1].peRef.maxEmission, 3);
 	}
 
 	[Fact]

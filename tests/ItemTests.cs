@@ -290,6 +290,9 @@ public class ItemTests : EngineTest
 		p.Remove();
 		F(0.2f);
 		Assert.Empty(Boxes());
+		PopupUtility.DisplayPersistentPopup(new Rect(0, 0, 64, 64), "PressA", 3);
+		F();
+		Assert.Equal(3, GUI.depth);
 	}
 
 	[Fact]

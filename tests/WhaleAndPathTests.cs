@@ -64,6 +64,30 @@ public class WhaleAndPathTests : EngineTest
 	}
 
 	[Fact]
+	public void WhaleTasks_SurfaceKeepsOnPathAndJumpsRiseEachRun()
+	{
+		CreateBehaviorTree tree = Whale(Path(0f, 300f), 0f);
+		tree.leashDistance = 50f;
+		Host.Frame(0.02f);
+		tree.enabled = false;
+		Blackboard bb = tree.Blackboard;
+		SurfaceAction surface = new SurfaceAction(bb);
+		surface.Start();
+		for (int i = 0; i < 10; i++) { surface.FixedUpdate(); Host.Frame(0.02f); }
+		// the whale below the path is on it, not past the leash
+		Assert.Equal(0f, bb.Rigidbody.velocity.z, 3);
+		foreach (Task jump in new Task[] { new SmallJump(bb), new JumpAction(bb) })
+			for (int run = 0; run < 2; run++)
+			{
+				jump.Start();
+				float y = bb.Owner.position.y;
+				jump.FixedUpdate();
+				Assert.True(bb.Owner.position.y > y);
+				for (int i = 0; i < 2000 && jump.CurrentState == NodeState.Running; i++) jump.FixedUpdate();
+			}
+	}
+
+	[Fact]
 	public void Looker_TurnsTowardGoalByMaxDegreesPerFrame()
 	{
 		Looker looker = Make<Looker>("Looker");
@@ -96,11 +120,18 @@ public class WhaleAndPathTests : EngineTest
 		Assert.Equal(0f, path.ClosestPoint(1, new Vector3(12f, 0f, 0f)));
 		Assert.Equal(0f, path.ClosestPoint(-1, new Vector3(12f, 0f, 0f)));
 		Assert.Equal(Vector3.zero, path.SamplePoint(1, 0.5f));
+		// heights are left out of the distance, as from the query point
+		path.bezierPoints[0].startControl.y = 10f;
+		path.bezierPoints[0].endControl.y = 20f;
+		path.bezierPoints[0].endPoint.y = 30f;
+		Assert.Equal(0.4f, path.ClosestPoint(0, new Vector3(12f, 7f, 4f)), 3);
 	}
 
 	class Probe : NPCState
 	{
 		public Validity validity;
+		public int entered;
+		public override void Enter() { entered++; }
 		public override Validity CheckValidity() { return validity; }
 	}
 
@@ -141,9 +172,12 @@ public class WhaleAndPathTests : EngineTest
 		b.validity = GeneralState.Validity.ChildrenInvalid;
 		Host.Frame(0.02f);
 		Assert.Same(b, npc.currentState);
+		// the state left on top is entered again, as by PopState
+		Assert.Equal(3, b.entered);
 		npc.PushState(c);
 		b.validity = GeneralState.Validity.Invalid;
 		Host.Frame(0.02f);
 		Assert.Same(a, npc.currentState);
+		Assert.Equal(2, a.entered);
 	}
 }

@@ -170,6 +170,14 @@ public class AmbientEffectsMan : MonoBehaviour {
 		toSet.dirBase = toRef.dirBase;
 
 		toSet.fMult = toRef.fMult;
+		toSet.fBase = toRef.fBase;
+		toSet.onlyF = toRef.onlyF;
+		toSet.emMult = toRef.emMult;
+		toSet.emBase = toRef.emBase;
+		toSet.enMult = toRef.enMult;
+		toSet.enBase = toRef.enBase;
+		toSet.growMult = toRef.growMult;
+		toSet.growBase = toRef.growBase;
 	}
 	
 	void CheckWind(){

@@ -23,11 +23,11 @@ public class AudioManager : MonoBehaviour
 			UnityEngine.Object[] sfxs = Resources.LoadAll("Audio/SoundEffects", typeof(AudioClip));
 			// Use clip names instead of the actual files names
 			foreach (AudioClip clip in vos) {
-				audioClips.Add(clip.name, clip);
+				audioClips[clip.name] = clip;
 			}
 			// Use clip names instead of the actual files names
 			foreach (AudioClip clip in sfxs) {
-				audioClips.Add(clip.name, clip);
+				audioClips[clip.name] = clip;
 			}
 		}
 	}

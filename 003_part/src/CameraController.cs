@@ -239,12 +239,13 @@ public class CameraController : MonoBehaviour {
 		myTransform.Rotate(Vector3.right*Mathf.Sin(shakeTimer*Mathf.PI*8)*velocity.x);
 		myTransform.Rotate(Vector3.up*Mathf.Sin(shakeTimer*Mathf.PI*8)*velocity.y);
 		myTransform.Rotate(Vector3.forward*Mathf.Sin(shakeTimer*Mathf.PI*8)*velocity.z);
-		myTransform.Rotate(Vector3.right*Mathf.Sin(shakeTimer*Mathf.PI*16)*velocity.x);
-		myTransform.Rotate(Vector3.up*Mathf.Sin(shakeTimer*Mathf.PI*16)*velocity.y);
-		myTransform.Rotate(Vector3.forward*Mathf.Sin(shakeTimer*Mathf.PI*24)*velocity.z);
+		myTransform.Rotate(Vector3.right*Mathf.Sin(shakeTimer*Mathf.PI*16)*velocity2.x);
+		myTransform.Rotate(Vector3.up*Mathf.Sin(shakeTimer*Mathf.PI*16)*velocity2.y);
+		myTransform.Rotate(Vector3.forward*Mathf.Sin(shakeTimer*Mathf.PI*24)*velocity2.z);
 		
 		if(shakeTimer >= shakeTime) {
 			velocity = Vector3.zero;
+			velocity2 = Vector3.zero;
 		}
 	}
 	

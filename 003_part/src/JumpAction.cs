@@ -52,6 +52,8 @@ public class JumpAction : Task
 		forwardVelocity.y = 0.0f;
 		forwardSpeed = Mathf.Max(toPlayerMagnitude * 1.04f, 18.0f);
 		heightReached = false;
+		jumpSpeed = 34f;
+		gravity = -6f;
 		elapsedTime = 0.0f;
 		
 		float c = jumpHeight + (Terrain.activeTerrain.SampleHeight(mBlackboard.Owner.position) - mBlackboard.Owner.position.y);

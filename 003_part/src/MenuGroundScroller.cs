@@ -61,7 +61,7 @@ public class MenuGroundScroller : MonoBehaviour
         // Dividing by the ground scale turns world speed into texture units. At speed 20 facing +z
         // with scale.z of 100, the offset drops by 0.2 per second.
         offset.y += -Time.deltaTime * (scrollSpeed * playerTransform.forward.z / scale.z);
-        offset.x += -Time.deltaTime * (scrollSpeed * playerTransform.forward.x / scale.z);
+        offset.x += -Time.deltaTime * (scrollSpeed * playerTransform.forward.x / scale.x);
         myRenderer.materials[0].SetTextureOffset("_MainTex", offset);
     }
 }

@@ -96,6 +96,8 @@ public class MovingEntity : MonoBehaviour {
                     break;
             }
             if (changed) {
+                if (states.Count > 0 && states.Count < stackCount)
+                    states[states.Count - 1].Enter();
                 break;
             }
         }

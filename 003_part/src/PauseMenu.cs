@@ -127,6 +127,7 @@ public class PauseMenu : MonoBehaviour {
 						case 0:
 							Time.timeScale = 1;
 							pauseVisible = false;
+							Screen.lockCursor = true;
 							break;
 						case 1:
 							selectedSetting = 2;

@@ -8,6 +8,7 @@ public class PersistentPopupObject : MonoBehaviour {
 	private int currentYTile;
 	private float animationSpeed;
 	private float animationTimer;
+	private int guiDepth;
 	
 	public Rect pos							= new Rect();
 	private AnimatedTexture activeTexture	= null;
@@ -21,6 +22,10 @@ public class PersistentPopupObject : MonoBehaviour {
 	
 	void Start() {
 		popupsInPlay.Add(this);
+	}
+	
+	void OnDestroy() {
+		popupsInPlay.Remove(this);
 	}
 	
 	// Update is called once per frame
@@ -44,6 +49,7 @@ public class PersistentPopupObject : MonoBehaviour {
 	
 	void OnGUI () {
 		if (!hidden && activeTexture.animatedTexture[currentFrame] != null) {
+			GUI.depth = guiDepth;
 			Rect uvs = new Rect(	currentXTile * (1f / activeTexture.xTile),
 									currentYTile * (1f / activeTexture.yTile),
 									1f / activeTexture.xTile,
@@ -74,7 +80,7 @@ public class PersistentPopupObject : MonoBehaviour {
 	}
 	
 	public void DisplayPersistentPopup(Rect in_pos, AnimatedTexture in_activeTexture, int in_depth) {
-		GUI.depth		= in_depth;
+		guiDepth		= in_depth;
 		DisplayPersistentPopup(in_pos, in_activeTexture);
 	}
 	
@@ -82,7 +88,7 @@ public class PersistentPopupObject : MonoBehaviour {
 		pos				= in_pos;
 		activeTexture	= in_activeTexture;
 		animationSpeed	= in_animationSpeed;
-		GUI.depth		= in_depth;
+		guiDepth		= in_depth;
 	}
 	
 	private void UVDrawTexture(Rect pos, Rect uvs, Texture2D drawTexture)

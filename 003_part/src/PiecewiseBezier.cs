@@ -60,7 +60,7 @@ public class PiecewiseBezier : MonoBehaviour {
 		double[] t = new double[W_DEGREE];
 		Vector3[] bezierCoeffs;
 		
-		ConvertToBezier(position, bezierPoints[segment], out bezierCoeffs);
+		ConvertToBezier(position, new BezierCurve { startPoint = controlPoints[0], startControl = controlPoints[1], endControl = controlPoints[2], endPoint = controlPoints[3] }, out bezierCoeffs);
 		int res = FindRoots(ref bezierCoeffs, W_DEGREE, out t, 0);
 		
 		double minDist;

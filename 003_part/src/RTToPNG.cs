@@ -13,11 +13,12 @@ public class RTToPNG : MonoBehaviour {
 		{
 			RenderTexture.active = targetTexture;
 			
-			Texture2D pngReader = new Texture2D(2048, 2048);
+			Texture2D pngReader = new Texture2D(targetTexture.width, targetTexture.height);
 			pngReader.ReadPixels(new Rect(0, 0, targetTexture.width, targetTexture.height), 0, 0);
 			pngReader.Apply();
 			
 			byte[] bytes = pngReader.EncodeToPNG();
+			Destroy(pngReader);
 			File.WriteAllBytes(Application.persistentDataPath + "/" + imageName + ".png", bytes);
 			
 			Debug.Log(Application.persistentDataPath + "/" + imageName + ".png");

@@ -21,6 +21,7 @@ public class SmallJump : Task
         mBlackboard.Animations.wrapMode = WrapMode.Once;
         
         timer = 0.0f;
+        jumpSpeed = 38.0f;
     }
     
     public override void FixedUpdate()

@@ -42,7 +42,7 @@ public class SurfaceAction : Task
 			t = mBlackboard.BezierPath.ClosestPoint(++mBlackboard.PathSegment, mBlackboard.Owner.position);
 		}
 		Vector3 goal = mBlackboard.BezierPath.SamplePoint(mBlackboard.PathSegment, t);
-		goal.y = mBlackboard.Owner.position.y;
+		goal.y = 0.0f;
 		
 		Vector3 desiredVelocity = mBlackboard.SteeringBehavior.Calculate(mBlackboard.Player.rigidbody.velocity.magnitude);
 		

@@ -13,13 +13,16 @@ public class TrackingSegment : MonoBehaviour
 	
 	void FixedUpdate() {
 		if (mBlackboard == null) {
-			mBlackboard = GameObject.FindGameObjectWithTag("Whale").GetComponent<CreateBehaviorTree>().Blackboard;
+			GameObject whale = GameObject.FindGameObjectWithTag("Whale");
+			if (whale != null)
+				mBlackboard = whale.GetComponent<CreateBehaviorTree>().Blackboard;
 			if (mBlackboard == null) {
 				Debug.Log("You need to tag the whale, or put one in the scene. Thank you.");
 			}
 		}
 		else if(bezierTerrain == null) {
-			bezierTerrain = Terrain.activeTerrain.GetComponent<PiecewiseBezier>();
+			if (Terrain.activeTerrain != null)
+				bezierTerrain = Terrain.activeTerrain.GetComponent<PiecewiseBezier>();
 			if (bezierTerrain == null) {
 				Debug.Log("Please tag the terrain with \"Bezier\", or put terrain in the scene, thank you!");
 			}

@@ -166,7 +166,8 @@ namespace UnityEngine
 				objects.Remove(go);
 				return;
 			}
-			Component component = (Component)obj;
+			Component component = obj as Component;
+			if (component == null) { obj.destroyed = true; return; }
 			if (component is Behaviour && ((Behaviour)component).enabled && component.gameObject.active)
 				Send(component, "OnDisable", null);
 			Send(component, "OnDestroy", null);
