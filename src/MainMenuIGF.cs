@@ -446,7 +446,7 @@ public class MainMenuIGF : MonoBehaviour
                         GUI.Label(new Rect(Screen.width - 275, Screen.height - 160, 400f, 400f), "<", selectedSettingsStyle);
                         GUI.Label(new Rect(Screen.width - 100, Screen.height - 160, 400f, 400f), ">", selectedSettingsStyle);
                     }
-                    GUI.Label(new Rect(Screen.width - 500, Screen.height - 100, 400f, 400f), "Return to Main", selectedSetting == 5 ? selectedSettingsStyle : settingsStyle);
+                    GUI.Label(new Rect(Screen.width - 500, Screen.height - 100, 400f, 400f), "Return to Main", selectedSetting == maxSettings ? selectedSettingsStyle : settingsStyle);
                 }
                 break;
             case MenuState.Credits: // Credits

@@ -58,7 +58,7 @@ public class SmoothFollow : MonoBehaviour
         myTransform = transform;
         currentRotationAngle = myTransform.eulerAngles.y;
         c = Mathf.Sqrt(distance * distance + height * height);
-        baseTheta = Mathf.Atan2(height, distance) * 57.29578f;
+        baseTheta = Mathf.Atan2(height, distance) * Mathf.Rad2Deg;
 	}
 	
 	void Update()
