@@ -4,7 +4,7 @@ using Xunit;
 
 public class CameraTests : EngineTest
 {
-	const KeyCode PadY = (KeyCode)(330 + (int)Button.Y);
+	const KeyCode PadY = KeyCode.JoystickButton0 + (int)Button.Y;
 	PlayerController player;
 	CameraController cam;
 	SmoothFollow follow;
@@ -24,7 +24,7 @@ public class CameraTests : EngineTest
 		return c;
 	}
 
-	static T Two<T>() where T : Renderer
+	static T TwoMaterialRenderer<T>() where T : Renderer
 	{
 		T r = Make<T>();
 		r.materials = new[] { new Material(), new Material() };
@@ -42,11 +42,11 @@ public class CameraTests : EngineTest
 		pages = Make<JournalPageManager>();
 		pages.jRef = pages.gameObject.AddComponent<Animation>();
 		foreach (string n in "JournalOpen JournalClose JournalPageRight JournalPageLeft".Split()) pages.jRef.AddClip(Clip(2), n);
-		pages.jLStatic = Two<MeshRenderer>();
-		pages.jRStatic = Two<MeshRenderer>();
-		pages.jpSMR = Two<SkinnedMeshRenderer>();
-		pages.jP1 = Two<SkinnedMeshRenderer>();
-		pages.jP2 = Two<SkinnedMeshRenderer>();
+		pages.jLStatic = TwoMaterialRenderer<MeshRenderer>();
+		pages.jRStatic = TwoMaterialRenderer<MeshRenderer>();
+		pages.jpSMR = TwoMaterialRenderer<SkinnedMeshRenderer>();
+		pages.jP1 = TwoMaterialRenderer<SkinnedMeshRenderer>();
+		pages.jP2 = TwoMaterialRenderer<SkinnedMeshRenderer>();
 		pages.jPages = new Texture[] { new Texture2D(1, 1) };
 		pages.pagesToDisable = new GameObject[0];
 		pages.gameObject.AddComponent<JournalBoatController>().journalPageManager = pages;

@@ -4,7 +4,7 @@ using Xunit;
 
 public class EffectsTests : EngineTest
 {
-	static void F(float seconds = 0.1f) => Host.Run(seconds, 0.1f);
+	static void Wait(float seconds = 0.1f) => Host.Run(seconds, 0.1f);
 
 	static GameObject[] Shots() => Object.FindObjectsOfType(typeof(GameObject)).Cast<GameObject>().Where(g => g.name == "One shot audio").ToArray();
 
@@ -69,7 +69,7 @@ public class EffectsTests : EngineTest
 		m.pList.Add(m.pTypes[0]);
 		for (int i = 0; i < 600; i++)
 		{
-			F();
+			Wait();
 			Assert.InRange(AmbientEffectsMan.windStr, 0f, 20f);
 		}
 		float s = AmbientEffectsMan.windStr;
@@ -93,7 +93,7 @@ public class EffectsTests : EngineTest
 		t.pos = new Vector3(5, 0, 0);
 		t.toParent = new GameObject().transform;
 		t.dir = Vector3.forward;
-		System.Action<int> click = row => { Host.Click(200, 108 * row + 50); F(); };
+		System.Action<int> click = row => { Host.Click(200, 108 * row + 50); Wait(); };
 		click(2);
 		click(3);
 		Assert.Equal(new Vector3(5, 0, 0), m.pList[0].peGO.transform.position);
@@ -125,13 +125,13 @@ public class EffectsTests : EngineTest
 		w.whaleRB = b.playerRB;
 		w.avgSpeed = 4;
 		w.watchedCol = new[] { new WhaleParticleManager.WatchedColliders { tCheck = e[0].transform, pE = e[2], pRange = 1, pEStats = new WhaleParticleManager.PEStats { emBase = Vector2.one } } };
-		F();
+		Wait();
 		Assert.Equal(new Vector3(0, 2, 0), e[0].localVelocity);
 		Assert.Equal(8f, e[1].maxEmission);
 		Assert.Equal(2.5f, e[2].maxEmission);
 		e[0].transform.position = e[1].transform.position;
 		e[1].transform.position = Vector3.zero;
-		F();
+		Wait();
 		Assert.False(e[0].emit || e[1].emit || e[2].emit);
 	}
 
@@ -140,13 +140,13 @@ public class EffectsTests : EngineTest
 	{
 		var e = Make<ParticleEmitter>();
 		e.gameObject.AddComponent<DustStormManager>();
-		F(5f);
+		Wait(5f);
 		Assert.False(e.emit);
-		F(5.2f);
+		Wait(5.2f);
 		Assert.True(e.emit);
-		F(7.8f);
+		Wait(7.8f);
 		Assert.True(e.emit);
-		F(8.2f);
+		Wait(8.2f);
 		Assert.False(e.emit);
 	}
 
@@ -159,10 +159,10 @@ public class EffectsTests : EngineTest
 		snap.toMove = snap.transform;
 		snap.transform.position = new Vector3(3, 5, 4);
 		snap.transform.rotation = Quaternion.Euler(30, 0, 0);
-		F();
+		Wait();
 		Assert.Equal(new Vector3(3, 5, 4), snap.transform.position);
 		ground.tag = "Terrain";
-		F();
+		Wait();
 		Assert.Equal(new Vector3(3, 2, 4), snap.transform.position);
 		Assert.Equal(Vector3.up, snap.transform.up);
 	}
@@ -188,7 +188,7 @@ public class EffectsTests : EngineTest
 		clip.SetCurve("", typeof(Transform), "localPosition.x", new AnimationCurve(new Keyframe(0, 0), new Keyframe(1, 2)));
 		v.animation.clip = clip;
 		v.debugPosition = 0.5f;
-		F();
+		Wait();
 		var lines = Host.DrawGizmos();
 		Assert.True(lines.Count > 45 && lines.All(g => g.kind == "Line" && g.color == Color.green));
 		Assert.Equal(Vector3.zero, lines[0].a);

@@ -8,7 +8,7 @@ public class ItemTests : EngineTest
 	readonly Texture[] pages = Enumerable.Range(1, 6).Select(i => new Texture2D(i, 1)).ToArray();
 	readonly Texture end = new Texture2D(9, 9);
 
-	static void F(float seconds = 0.1f) => Host.Run(seconds, 0.1f);
+	static void Wait(float seconds = 0.1f) => Host.Run(seconds, 0.1f);
 
 	static GameObject[] Named(string name) => Object.FindObjectsOfType(typeof(GameObject)).Cast<GameObject>().Where(g => g.name == name).ToArray();
 
@@ -39,7 +39,7 @@ public class ItemTests : EngineTest
 		gate.SendMessage("OnTriggerEnter", whale);
 		Assert.False(target.enabled);
 		gate.SendMessage("OnTriggerEnter", Tagged("OnFootPlayer"));
-		F();
+		Wait();
 		Assert.Equal(1, BoatDamageController.damageSingleton.DamageLevel);
 		Assert.False(rocks[0] || rocks[1] || gate);
 		Assert.True(target.enabled);
@@ -61,7 +61,7 @@ public class ItemTests : EngineTest
 		p.itemType = ItemType.Anchor;
 		p.pickupName = "Anchor1";
 		p.message = "Found an anchor";
-		F();
+		Wait();
 		return p;
 	}
 
@@ -78,7 +78,7 @@ public class ItemTests : EngineTest
 		Assert.True(DrewText("Found an anchor"));
 		Assert.Equal(new[] { "ItemRustle", "Item Jingle - Harp" }, Named("One shot audio").Select(g => g.GetComponent<AudioSource>().clip.name));
 		var again = Object.Instantiate(twin);
-		F();
+		Wait();
 		Assert.False(again);
 	}
 
@@ -124,10 +124,10 @@ public class ItemTests : EngineTest
 		model.parent = item.transform;
 		item.textRenderer = Make<MeshRenderer>();
 		item.textTransform = item.textRenderer.transform;
-		F();
+		Wait();
 		Assert.True(ItemCollection.InSequence);
 		Assert.Equal(new Vector3(0, 0, 4), item.transform.position);
-		F(5.2f);
+		Wait(5.2f);
 		Assert.False(ItemCollection.InSequence || item || model);
 		Assert.Null(CameraController.activeItemCollection);
 		Assert.Equal(player.transform.position, model.position);
@@ -142,13 +142,13 @@ public class ItemTests : EngineTest
 		s.projector = proj;
 		s.projectorTransform = proj.transform;
 		s.targetColor = Color.red;
-		F();
+		Wait();
 		Tap(X);
 		player.sailUp = true;
-		F(1f);
+		Wait(1f);
 		Assert.True(ItemSearch.Searching && !player.sailUp);
 		Assert.True(proj.material.color.a > 0.8f);
-		F(1.1f);
+		Wait(1.1f);
 		Assert.False(ItemSearch.Searching);
 		Assert.Equal(0f, proj.material.color.a);
 	}
@@ -160,7 +160,7 @@ public class ItemTests : EngineTest
 		var vo = Make<AudioSource>();
 		vo.gameObject.AddComponent<VoiceOverFX>();
 		Make<DynamiteAudioManager>().clipNames = new[] { "ItemRustle", "Item Jingle - Harp" };
-		F();
+		Wait();
 		var d = DynamiteAudioManager.dynamiteAudioManagerSingleton;
 		d.PlayNext();
 		Assert.Equal("ItemRustle", vo.clip.name);
@@ -182,7 +182,7 @@ public class ItemTests : EngineTest
 		j.jP1 = Skin();
 		j.jP2 = Skin();
 		j.pagesToDisable = new[] { new GameObject() };
-		F();
+		Wait();
 		return j;
 	}
 
@@ -206,7 +206,7 @@ public class ItemTests : EngineTest
 		Assert.True(j.pagesToDisable[0].active);
 		Assert.Same(pages[0], j.jRStatic.material.mainTexture);
 		Assert.Equal(new[] { end, end, end, pages[0] }, Shown(j));
-		System.Action<float> flick = x => { Host.SetAxis("LeftHorizontal_OSX", x); F(); Host.SetAxis("LeftHorizontal_OSX", 0); F(); };
+		System.Action<float> flick = x => { Host.SetAxis("LeftHorizontal_OSX", x); Wait(); Host.SetAxis("LeftHorizontal_OSX", 0); Wait(); };
 		flick(1);
 		Assert.Equal(new[] { end, pages[0], pages[1], pages[2] }, Shown(j));
 		flick(-1);
@@ -227,7 +227,7 @@ public class ItemTests : EngineTest
 	{
 		var j = Journal();
 		Make<JournalTest>().aniRef = j;
-		System.Action<int> click = row => { Host.Click(200, 108 * row + 50); F(); };
+		System.Action<int> click = row => { Host.Click(200, 108 * row + 50); Wait(); };
 		click(1);
 		Assert.True(j.journalOpened);
 		click(3);
@@ -244,12 +244,12 @@ public class ItemTests : EngineTest
 		var p = Make<JournalPopup>();
 		p.page = new Texture2D(100, 50);
 		Host.Press(KeyCode.LeftControl);
-		F();
+		Wait();
 		var d = Host.Drawn.Single();
 		Assert.Same(p.page, d.texture);
 		Assert.Equal(new Rect(96, 108, 1728, 864), d.rect);
 		Host.Release(KeyCode.LeftControl);
-		F();
+		Wait();
 		Assert.Empty(Host.Drawn);
 	}
 
@@ -277,21 +277,21 @@ public class ItemTests : EngineTest
 	{
 		PopupUtility.DisplayTimedPopup(new Rect(10, 20, 64, 64), "PressX", 1f);
 		var p = PopupUtility.DisplayPersistentPopup(new Rect(100, 20, 64, 64), "PressA");
-		F();
+		Wait();
 		Assert.Equal(new[] { "PressX10", "PressA100" }, Boxes());
-		F(1.2f);
+		Wait(1.2f);
 		Assert.Equal(new[] { "PressA100" }, Boxes());
 		PersistentPopupObject.HidePopups();
-		F();
+		Wait();
 		Assert.Empty(Boxes());
 		PersistentPopupObject.ShowPopups();
-		F();
+		Wait();
 		Assert.Single(Boxes());
 		p.Remove();
-		F(0.2f);
+		Wait(0.2f);
 		Assert.Empty(Boxes());
 		PopupUtility.DisplayPersistentPopup(new Rect(0, 0, 64, 64), "PressA", 3);
-		F();
+		Wait();
 		Assert.Equal(3, GUI.depth);
 	}
 
@@ -303,8 +303,8 @@ public class ItemTests : EngineTest
 		t.xTile = 2;
 		Make<TimedPopupObject>().DisplayTimedPopup(new Rect(0, 0, 64, 64), t, 1f, 0, 4f);
 		// 4 tiles a second: the next tile after three 0.1 s frames, two tiles to a texture
-		Assert.Equal(new[] { "a0", "a0", "a-64", "a-64", "a-64", "b0" }, Enumerable.Range(0, 6).Select(i => { F(); return Boxes().Single(); }));
-		F(0.6f);
+		Assert.Equal(new[] { "a0", "a0", "a-64", "a-64", "a-64", "b0" }, Enumerable.Range(0, 6).Select(i => { Wait(); return Boxes().Single(); }));
+		Wait(0.6f);
 		Assert.Empty(Host.Drawn);
 	}
 }

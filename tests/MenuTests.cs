@@ -41,7 +41,7 @@ public class MenuTests : EngineTest
 		for (int i = 0; i < n; i++) Tap(key);
 	}
 
-	string Sel()
+	string SelectedText()
 	{
 		return Host.Drawn.First(d => d.style == sel).text;
 	}
@@ -86,7 +86,7 @@ public class MenuTests : EngineTest
 		Host.Run(5.1f, 0.02f);
 		Assert.True(DrewText("Press Start / Enter"));
 		Tap(KeyCode.Return);
-		Assert.Equal("New Game", Sel());
+		Assert.Equal("New Game", SelectedText());
 		Tap(KeyCode.Return);
 		Host.Run(2.5f, 0.02f);
 		Assert.Equal("Village", Host.Loads.Single());
@@ -100,16 +100,16 @@ public class MenuTests : EngineTest
 		Title();
 		ToMain();
 		Tap(KeyCode.UpArrow);
-		Assert.Equal("New Game", Sel());
+		Assert.Equal("New Game", SelectedText());
 		Assert.False(DrewText("Continue"));
 		Taps(KeyCode.DownArrow, 6);
-		Assert.Equal("Save + Exit Game", Sel());
+		Assert.Equal("Save + Exit Game", SelectedText());
 		Tap(KeyCode.Return);
 		Assert.True(Host.QuitRequested);
 		SaveManager.SetPreviousData();
 		SaveManager.SaveLoadLocation(3, 1);
 		Taps(KeyCode.UpArrow, 6);
-		Assert.Equal("Continue", Sel());
+		Assert.Equal("Continue", SelectedText());
 		Tap(KeyCode.Return);
 		Host.Run(2.5f, 0.02f);
 		Assert.Equal(3, Host.Loads.Single());
@@ -137,7 +137,7 @@ public class MenuTests : EngineTest
 		Host.Release(KeyCode.LeftArrow);
 		Assert.Equal(0.65f, PauseMenu.MusicVolume, 2);
 		Tap(KeyCode.Escape);
-		Assert.Equal("Settings", Sel());
+		Assert.Equal("Settings", SelectedText());
 		InputManager.UseKeyboardInput = Screen.fullScreen = false;
 		QualitySettings.currentLevel = QualityLevel.Good;
 		PauseMenu.MusicVolume = 0.9f;
@@ -147,9 +147,9 @@ public class MenuTests : EngineTest
 		Assert.Equal(0.65f, PauseMenu.MusicVolume, 2);
 		Tap(KeyCode.Return);
 		Taps(KeyCode.DownArrow, 6);
-		Assert.Equal("Return to Main", Sel());
+		Assert.Equal("Return to Main", SelectedText());
 		Tap(KeyCode.Return);
-		Assert.Equal("Settings", Sel());
+		Assert.Equal("Settings", SelectedText());
 	}
 
 	[Fact]
@@ -163,7 +163,7 @@ public class MenuTests : EngineTest
 		Assert.StartsWith("Team Dust", Host.Drawn.Single().text);
 		Host.Press(KeyCode.Return);
 		Host.Run(10f, 0.02f);
-		Assert.Equal("Credits", Sel());
+		Assert.Equal("Credits", SelectedText());
 	}
 
 	[Fact]
@@ -200,7 +200,7 @@ public class MenuTests : EngineTest
 		Host.SetAxis("RightTrigger_OSX", 0f);
 		Host.Frame(0.02f);
 		Assert.Equal(20f, s.scrollSpeed);
-		Tap((KeyCode)(330 + (int)Button.B));
+		Tap(KeyCode.JoystickButton0 + (int)Button.B);
 		Host.Run(5f, 0.02f);
 		Assert.Equal(0f, s.scrollSpeed);
 	}

@@ -4,7 +4,7 @@ using Xunit;
 
 public class PauseAndInputTests : EngineTest
 {
-	static readonly KeyCode StartPad = (KeyCode)(330 + (int)Button.START);
+	static readonly KeyCode StartPad = KeyCode.JoystickButton0 + (int)Button.START;
 
 	static PauseMenu Pause(int level)
 	{
@@ -18,7 +18,7 @@ public class PauseAndInputTests : EngineTest
 		return p;
 	}
 
-	static string Sel(PauseMenu p)
+	static string SelectedText(PauseMenu p)
 	{
 		return Host.Drawn.First(d => d.style == p.selectedStyle).text;
 	}
@@ -37,7 +37,7 @@ public class PauseAndInputTests : EngineTest
 		Tap(StartPad);
 		Assert.True(Time.timeScale < 0.001f);
 		Assert.True(p.GetComponent<BlurEffect>().enabled);
-		Assert.Equal("Resume", Sel(p));
+		Assert.Equal("Resume", SelectedText(p));
 		Tap(KeyCode.DownArrow);
 		Tap(KeyCode.DownArrow);
 		Tap(KeyCode.Return);
@@ -68,17 +68,17 @@ public class PauseAndInputTests : EngineTest
 		Tap(StartPad);
 		Tap(KeyCode.DownArrow);
 		Tap(KeyCode.Return);
-		Assert.Equal("Back", Sel(p));
+		Assert.Equal("Back", SelectedText(p));
 		for (int i = 0; i < 3; i++) Tap(KeyCode.UpArrow);
 		// each paused frame moves the volume by 0.02 * 0.2 = 0.4 points
 		Hold(KeyCode.LeftArrow, 2);
-		Assert.Equal("Music Volume - 89%", Sel(p));
+		Assert.Equal("Music Volume - 89%", SelectedText(p));
 		Tap(KeyCode.DownArrow);
 		Hold(KeyCode.RightArrow, 30);
 		Assert.Equal(100f, PauseMenu.sfxVolume);
 		Tap(KeyCode.DownArrow);
 		Tap(KeyCode.Return);
-		Assert.Equal("Settings", Sel(p));
+		Assert.Equal("Settings", SelectedText(p));
 	}
 
 	[Fact]
@@ -91,7 +91,7 @@ public class PauseAndInputTests : EngineTest
 		Assert.Equal(1f, Time.timeScale);
 		Tap(StartPad);
 		for (int i = 0; i < 5; i++) Tap(KeyCode.DownArrow);
-		Assert.Equal("Save + Exit Game", Sel(p));
+		Assert.Equal("Save + Exit Game", SelectedText(p));
 		Tap(KeyCode.Return);
 		Assert.True(Host.QuitRequested);
 	}
@@ -103,8 +103,8 @@ public class PauseAndInputTests : EngineTest
 		PlayerController boat = Make<PlayerController>("Boat");
 		Tap(StartPad);
 		Tap(KeyCode.DownArrow);
-		Tap((KeyCode)(330 + (int)Button.A));
-		Assert.Equal("Back", Sel(p));
+		Tap(KeyCode.JoystickButton0 + (int)Button.A);
+		Assert.Equal("Back", SelectedText(p));
 		Assert.False(boat.sailUp);
 		InputManager.UseKeyboardInput = true;
 		Tap(KeyCode.UpArrow);
@@ -136,7 +136,7 @@ public class PauseAndInputTests : EngineTest
 	{
 		InputManager.UseKeyboardInput = true;
 		Make<ControllerSwitcher>();
-		foreach (KeyCode k in new[] { KeyCode.E, KeyCode.LeftControl, KeyCode.Escape, KeyCode.Space, (KeyCode)(330 + (int)Button.B) }) Host.Press(k);
+		foreach (KeyCode k in new[] { KeyCode.E, KeyCode.LeftControl, KeyCode.Escape, KeyCode.Space, KeyCode.JoystickButton0 + (int)Button.B }) Host.Press(k);
 		Host.SetAxis("Horizontal", -1f);
 		Host.SetAxis("LeftHorizontal_OSX", 0.5f);
 		Assert.True(InputManager.GetButtonDown(Button.X) && InputManager.GetButton(Button.Y) && InputManager.GetButtonDown(Button.START));
@@ -154,13 +154,13 @@ public class PauseAndInputTests : EngineTest
 	{
 		Make<ControllerSwitcher>();
 		Host.Press(KeyCode.W);
-		Host.Press((KeyCode)(330 + (int)Button.X));
+		Host.Press(KeyCode.JoystickButton0 + (int)Button.X);
 		Host.SetAxis("LeftHorizontal_OSX", 0.7f);
 		Host.SetAxis("Horizontal", -1f);
 		Assert.False(InputManager.GetButtonDown(Button.A));
 		Assert.True(InputManager.GetButtonDown(Button.X) && InputManager.GetButton(Button.X));
 		Assert.Equal(0.7f, InputManager.GetAxis(Axis.LeftHorizontal));
-		Host.Release((KeyCode)(330 + (int)Button.X));
+		Host.Release(KeyCode.JoystickButton0 + (int)Button.X);
 		Assert.True(InputManager.GetButtonUp(Button.X));
 	}
 
@@ -170,7 +170,7 @@ public class PauseAndInputTests : EngineTest
 		Host.Press(KeyCode.Return);
 		Host.Press(KeyCode.DownArrow);
 		Host.Press(KeyCode.RightArrow);
-		Host.Press((KeyCode)(330 + (int)Button.Y));
+		Host.Press(KeyCode.JoystickButton0 + (int)Button.Y);
 		Host.SetAxis("LeftHorizontal_OSX", -0.25f);
 		Assert.True(InputManager.GetMenuButtonDown(Button.A) && InputManager.GetMenuButton(Button.START));
 		Assert.True(InputManager.GetMenuButtonDown(Button.Y));

@@ -4,7 +4,7 @@ using Xunit;
 
 public class StoryTests : EngineTest
 {
-	const KeyCode PadY = (KeyCode)(330 + (int)Button.Y);
+	const KeyCode PadY = KeyCode.JoystickButton0 + (int)Button.Y;
 	PlayerController player;
 	Collider body;
 	CameraController cam;
